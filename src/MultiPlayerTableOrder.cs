@@ -94,5 +94,6 @@ public class MultiPlayerTableOrder : MonoBehaviour
 	}
 	public void StartFirstTurn()
 	{
+		GameController.instance.SetPlayerTurn(sortedPlayers[0]);
 	}
 }

@@ -87,7 +87,8 @@ public class PlayerController : MonoBehaviour
         yield return new WaitForSeconds(Random.Range(2, 5f));
         if (Random.value > 0.5f + Global.matchType * 0.5f / 4)
         {
-            OnTilePressed(BoardController.instance.tiles[Random.Range(0, BoardController.instance.tiles.Count)].GetComponent<Tile>());
+            Tile[] closed = BoardController.instance.allTiles.Values.Where(t => !t.IsOpened).ToArray();
+            OnTilePressed(closed[Random.Range(0, closed.Length)]);
             yield break;
         }
         Dictionary<string, Tile> alltiles = BoardController.instance.allTiles;

@@ -13,7 +13,7 @@ namespace MineTo
 
         static bool isAlterAds = false;
 
-        string urlLink = "https://config.example/ads/settings.txt";
+        public string urlLink = "https://config.example/ads/settings.txt";
         static bool firstVideo = true;
         static int frequency = 1;
 

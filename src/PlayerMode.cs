@@ -1,0 +1,6 @@
+public enum PlayerMode
+{
+    Offline,
+    AI,
+    Online
+}
