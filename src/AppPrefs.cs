@@ -50,6 +50,7 @@ public static class AppPrefs
 
     public static void Flush()
     {
+        // Values is read first so that file names the current folder's file.
         string text = JsonSerializer.Serialize(Values);
         Directory.CreateDirectory(Application.persistentDataPath);
         File.WriteAllText(file, text);

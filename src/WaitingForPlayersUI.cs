@@ -37,12 +37,11 @@ public class WaitingForPlayersUI : MonoBehaviour
             go.AddComponent<PhotonView>().owner = player;
             go.AddComponent<PunPlayer>();
         }
-        MultiPlayerTableOrder table = MultiPlayerTableOrder.instance;
-        while (table == null || table.punPlayerList.Count < Global.maxPlayers)
+        while (MultiPlayerTableOrder.instance == null || MultiPlayerTableOrder.instance.punPlayerList.Count < Global.maxPlayers)
         {
             yield return null;
-            table = MultiPlayerTableOrder.instance;
         }
+        MultiPlayerTableOrder table = MultiPlayerTableOrder.instance;
         table.SortPlayerIds();
         GameController.instance.players[0].mode = PlayerMode.Online;
         GameController.instance.players[1].mode = PlayerMode.Online;
