@@ -46,20 +46,25 @@ public class BoardController : MonoBehaviour
             free[k].Value = "X";
             free.RemoveAt(k);
         }
-        foreach (Tile tile in free)
+        for (int i = 0; i < size; i++)
         {
-            string[] pos = tile.name.Split('_');
-            int count = 0;
-            for (int ni = -1; ni <= 1; ni++)
+            for (int j = 0; j < size; j++)
             {
-                for (int nj = -1; nj <= 1; nj++)
+                Tile tile = allTiles[i + "_" + j];
+                if (tile.Value == "X")
+                    continue;
+                int count = 0;
+                for (int ni = -1; ni <= 1; ni++)
                 {
-                    Tile near;
-                    if (allTiles.TryGetValue((int.Parse(pos[0]) + ni) + "_" + (int.Parse(pos[1]) + nj), out near) && near.Value == "X")
-                        count++;
+                    for (int nj = -1; nj <= 1; nj++)
+                    {
+                        Tile near;
+                        if (allTiles.TryGetValue((i + ni) + "_" + (j + nj), out near) && near.Value == "X")
+                            count++;
+                    }
                 }
+                tile.Value = count == 0 ? string.Empty : string.Empty + count;
             }
-            tile.Value = count == 0 ? string.Empty : string.Empty + count;
         }
     }
 
