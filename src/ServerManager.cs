@@ -80,7 +80,7 @@ public class ServerManager : MonoBehaviour
         }
         AddUsernamePasswordRequest client = new AddUsernamePasswordRequest();
         client.Username = un;
-        client.Password = un;
+        client.Password = Guid.NewGuid().ToString("N");
         client.Email = EmailID;
         PlayFabClientAPI.AddUsernamePassword(client, resultCallback =>
         {
@@ -239,6 +239,10 @@ public class ServerManager : MonoBehaviour
             error =>
             {
                 Debug.Log("Error: " + error);
+                if (callback != null)
+                {
+                    callback(null, null);
+                }
             });
     }
 

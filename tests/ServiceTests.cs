@@ -136,7 +136,7 @@ public class ServiceTests
     }
 
     [Fact]
-    public void SetOppFillsTheOpponentsLevelAndStatsFromTheBackEnd()
+    public void SetOppFillsTheOpponentsLevelAndStatsFromTheBackEndAndAnUnknownPlayerAnswersNull()
     {
         Play.Fresh();
         string opp = Account("opponent", 9);
@@ -145,6 +145,9 @@ public class ServiceTests
         Global.instance.SetOpp("Dee", "", opp);
         Assert.Equal(4, Global.oppData.level);
         Assert.Equal(9, Global.oppData.stats["Games Played"]);
+        bool answered = false;
+        ServerManager.Instance.GetPlayerDataFromDeviceId("nobody", (data, stats) => answered = data == null && stats == null);
+        Assert.True(answered);
     }
 
     [Fact]
