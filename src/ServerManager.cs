@@ -43,17 +43,17 @@ public class ServerManager : MonoBehaviour
             CustomId = deviceId,
             CreateAccount = true
         },
-        resultCallback =>
+        result =>
         {
             isLoggedIn = true;
-            UserID = resultCallback.PlayFabId;
-            if (resultCallback.NewlyCreated)
+            UserID = result.PlayFabId;
+            if (result.NewlyCreated)
             {
                 SetUserInfo();
             }
             if (callback != null)
             {
-                callback(resultCallback.NewlyCreated ? 1 : 0);
+                callback(result.NewlyCreated ? 1 : 0);
             }
         },
         error =>
@@ -78,13 +78,13 @@ public class ServerManager : MonoBehaviour
         {
             EmailID = un + "@gm.com";
         }
-        AddUsernamePasswordRequest client = new AddUsernamePasswordRequest();
-        client.Username = un;
-        client.Password = Guid.NewGuid().ToString("N");
-        client.Email = EmailID;
-        PlayFabClientAPI.AddUsernamePassword(client, resultCallback =>
+        AddUsernamePasswordRequest request = new AddUsernamePasswordRequest();
+        request.Username = un;
+        request.Password = Guid.NewGuid().ToString("N");
+        request.Email = EmailID;
+        PlayFabClientAPI.AddUsernamePassword(request, result =>
         {
-            Debug.Log("Result: " + resultCallback.ToString());
+            Debug.Log("Result: " + result.ToString());
         },
          error =>
          {
@@ -120,19 +120,19 @@ public class ServerManager : MonoBehaviour
 
     public void SetStatData(Dictionary<string, int> stats, System.Action<bool> callback = null)
     {
-        var request3 = new UpdatePlayerStatisticsRequest
+        var request = new UpdatePlayerStatisticsRequest
         {
             Statistics = new List<StatisticUpdate>()
         };
         foreach (KeyValuePair<string, int> pair in stats)
         {
-            request3.Statistics.Add(new StatisticUpdate()
+            request.Statistics.Add(new StatisticUpdate()
                 {
                     StatisticName = pair.Key,
                     Value = pair.Value
                 });
         }
-        PlayFabClientAPI.UpdatePlayerStatistics(request3, result =>
+        PlayFabClientAPI.UpdatePlayerStatistics(request, result =>
         {
             Debug.Log("Successfully updated stats");
             if (callback != null)
@@ -231,10 +231,10 @@ public class ServerManager : MonoBehaviour
     {
         GetAccountInfoRequest request = new GetAccountInfoRequest();
         request.Username = deviceId;
-        PlayFabClientAPI.GetAccountInfo(request, resultCallback =>
+        PlayFabClientAPI.GetAccountInfo(request, result =>
         {
-            Debug.Log("FriendData: " + resultCallback.AccountInfo);
-            GetPlayerDataFromUserId(resultCallback.AccountInfo.PlayFabId, callback);
+            Debug.Log("FriendData: " + result.AccountInfo);
+            GetPlayerDataFromUserId(result.AccountInfo.PlayFabId, callback);
         },
             error =>
             {
@@ -256,10 +256,10 @@ public class ServerManager : MonoBehaviour
                 GetUserData = true,
                 GetPlayerStatistics = true
             }
-        }, resultCallback =>
+        }, result =>
             {
                 Dictionary<string, string> userData = new Dictionary<string, string>();
-                Dictionary<string, UserDataRecord> data = resultCallback.InfoResultPayload.UserData;
+                Dictionary<string, UserDataRecord> data = result.InfoResultPayload.UserData;
                 if (data == null || data.Count == 0) {
                     Debug.Log("No user data available");
                 }
@@ -271,7 +271,7 @@ public class ServerManager : MonoBehaviour
                     }
                 }
                 Dictionary<string, int> userStats = new Dictionary<string, int>();
-                List<StatisticValue> stats = resultCallback.InfoResultPayload.PlayerStatistics;
+                List<StatisticValue> stats = result.InfoResultPayload.PlayerStatistics;
                 if (stats == null || stats.Count == 0) {
                     Debug.Log("No user stats available");
                 }
