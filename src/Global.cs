@@ -131,8 +131,8 @@ public class Global : MonoBehaviour {
 		oppData = new PlayerData();
 		oppData.name = "Guest"+UnityEngine.Random.Range(111111,999999).ToString();
 		int level = AppPrefs.GetInt("Level", 1);
-		float minLevel = (float)level*0.5f;
-		float maxLevel = (float)level*1.5f;
+		float minLevel = level*0.5f;
+		float maxLevel = level*1.5f;
 		// Max is exclusive: level 10 gives 5 to 14; level 1 gives 0 or 1, raised to 1 below.
 		level = UnityEngine.Random.Range(Mathf.FloorToInt(minLevel), Mathf.CeilToInt(maxLevel));
 		if(level<1)
@@ -157,7 +157,7 @@ public class Global : MonoBehaviour {
 		int scoreMultiplier = 5;
 		// Five exp per mine and about 20 mines per game: 175 exp gives 35 mines and 2 games.
 		int minesOpened = totalEarnedExp/scoreMultiplier;
-		int gamesPlayed = Mathf.CeilToInt((float)minesOpened/20f);
+		int gamesPlayed = Mathf.CeilToInt(minesOpened/20f);
 		if(gamesPlayed<1 && minesOpened>0){
 			gamesPlayed = 1;
 		}
