@@ -23,7 +23,7 @@ public class GameController : MonoBehaviour {
 	{
 		players[1].mode = PlayerMode.AI;
 		// The integer max is exclusive, so this picks 0 or 1 for who moves first.
-		Init(UnityEngine.Random.Range(0, 2));
+		Init(UnityEngine.Random.Range(0, Global.maxPlayers));
 		// Init must run first because it sets playerIndex.
 		SetPlayerTurn(players[playerIndex]);
 	}
@@ -40,9 +40,9 @@ public class GameController : MonoBehaviour {
 		}
 		this.playerIndex = playerIndex;
 		BoardController.instance.InitBoard();
-		// Assumes two entries; (index + 1) % 2 is the other player.
+		// Assumes two entries; (index + 1) % maxPlayers is the other player.
 		players[playerIndex].Init();
-		players[(playerIndex+1)%2].Init();
+		players[(playerIndex+1)%Global.maxPlayers].Init();
 
 		ServerManager.SetDataAndStats();
 	}
